@@ -1,0 +1,31 @@
+using UnityEngine;
+
+/// <summary>
+/// Explodes 3.3 s after spawning or on the first contact with a non-item object, whichever comes
+/// first.
+/// </summary>
+public class Grenade : MonoBehaviour {
+    public int Owner = 1;
+
+	void Start () {
+        Invoke("boom", 3.3f);
+	}
+
+    void boom()
+    {
+        GameObject cubesc = Instantiate(Resources.Load("Explosion"), transform.position, Quaternion.identity) as GameObject;
+        cubesc.GetComponent<Explosion>().setExplosion(Owner,10);
+        Destroy(gameObject);
+    }
+
+    public void OnCollisionEnter(Collision coll)
+    {
+        // Items are ignored so pickups don't set the grenade off.
+        if (!coll.transform.CompareTag("Items"))
+        {
+            boom();   
+        }
+    }
+
+
+}

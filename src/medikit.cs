@@ -1,0 +1,81 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class medikit : MonoBehaviour
+{
+	private float f;
+	private bool active = true;
+
+	private Vector3 one = new Vector3(0f,1f,0f);
+	private Vector3 one2 = new Vector3(0f,10f,0f);
+
+	void Start ()
+	{
+		check ();
+		Invoke ("check", 1f);
+		StartCoroutine ("FUpdate");
+	}
+
+	IEnumerator FUpdate()
+	{
+		while (true)
+		{
+			if (active == true)
+			{
+				transform.Rotate (one);
+			}
+			else
+			{
+				transform.Rotate (one2);
+			}
+
+			yield return new WaitForEndOfFrame();
+		}
+	}
+
+	void check()
+	{
+		if (transform.parent == null)
+		{
+			transform.parent = GameObject.Find ("Medi").transform;
+		}
+
+		if (PhotonNetwork.isMasterClient)
+		{
+			f += 1f;
+
+			if (f > 50f)
+			{
+				PhotonNetwork.Destroy (gameObject);
+			}
+		}
+
+		Invoke ("check", 1f);
+	}
+		
+	public void OnTriggerEnter(Collider coll)
+	{
+		if (coll.CompareTag("Player") && active == true)
+		{
+			if (coll.GetComponent<Player_Controller>().pv.isMine)
+			{
+				SoundManager.SM.PlayAudio (SoundManager.SM.GetMedi, 1f);
+
+				coll.GetComponent<Player_Controller> ().GM.HPHitp (UnityEngine.Random.Range (2, 9));
+
+				GetComponent<PhotonView> ().RPC ("Deleted", PhotonTargets.MasterClient, null);
+			}
+
+			GetComponent<MeshRenderer> ().enabled = false;
+			active = false;
+		}
+	}
+
+	[PunRPC]
+	public void Deleted()
+	{
+		PhotonNetwork.Destroy (gameObject);
+	}
+}
