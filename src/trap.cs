@@ -1,0 +1,82 @@
+using UnityEngine;
+using System.Collections;
+
+public class trap : MonoBehaviour
+{
+	private float f;
+	
+	/// <summary>
+	/// check runs immediately and again after one second; each check schedules another, so two
+	/// chains run.
+	/// </summary>
+	void Start ()
+	{
+		transform.rotation = Quaternion.Euler (new Vector3 (0, 90, 30));
+		check ();
+		Invoke ("check", 1);
+		StartCoroutine ("FUpdate");
+	}
+
+	private bool active = true;
+	private Vector3 one = new Vector3 (0, 1, 0);
+	private Vector3 one2 = new Vector3 (0, 5, 0);
+
+	/// <summary>
+	/// Spins slowly while collectable and fast after pickup, once per frame until destroyed.
+	/// </summary>
+	IEnumerator FUpdate ()
+	{
+		while (true) {
+			if (active) {
+				transform.Rotate (one);
+			} else {
+				transform.Rotate (one2);
+			}
+			yield return new WaitForEndOfFrame ();
+		}
+	}
+
+	void check ()
+	{
+		if (transform.parent == null) {
+			transform.parent = GameObject.Find ("GManager").transform;
+		}
+		// Only the master client counts lifetime and destroys the pickup after more than 50 check
+		// calls.
+		if (PhotonNetwork.isMasterClient) {
+			f++;
+			if (f > 50)
+				PhotonNetwork.Destroy (gameObject);
+		}
+
+		Invoke ("check", 1);
+	}
+
+	/// <summary>
+	/// Every client hides the pickup on touch; only the owning player's client adds to its count
+	/// and asks the master to destroy it.
+	/// </summary>
+	public void OnTriggerEnter (Collider coll)
+	{
+		if (coll.CompareTag("Player") && active) {
+			if (coll.GetComponent<Player_Controller>().pv.isMine) {
+				SoundManager.SM.PlayAudio (SoundManager.SM.Grenade, 1.0f);
+				coll.GetComponent<Player_Controller>().TrapCount++;
+				GetComponent<PhotonView>().RPC("Deleted", PhotonTargets.MasterClient, null);
+				ViewManager.VM.inTrap(true);
+				ViewManager.VM.Trap.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text = coll.GetComponent<Player_Controller>().TrapCount + "";
+			}
+            GetComponent<MeshRenderer>().enabled = false;
+            active = false;
+        }
+    }
+	
+	/// <summary>
+	/// Called on the master client, which is the one that destroys the networked object.
+	/// </summary>
+	[PunRPC]
+	public void Deleted()
+	{
+		PhotonNetwork.Destroy (gameObject);
+	}
+}
