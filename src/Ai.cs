@@ -13,7 +13,7 @@ public class Ai : MonoBehaviour
 	public int Weapon = 1;
 	public GameManager GM;
 	public PhotonView pv;
-	public float Sight = 15f;
+	public float Sight = 12f;
 	public float Speed = 8f;
 	bool Alive = true;
 	CharacterController cc;
@@ -64,8 +64,8 @@ public class Ai : MonoBehaviour
 		if (enemy != null)
 		{
 			transform.LookAt(new Vector3(enemy.transform.position.x, transform.position.y, enemy.transform.position.z));
-			// One shot a second.
-			if (_timespan >= 1f)
+			// One shot every 1.5 s.
+			if (_timespan >= 1.5f)
 			{
 				_timespan = 0f;
 				pv.RPC("Fire", PhotonTargets.All, transform.position + Vector3.up * 1.5f + transform.forward * 1.5f, transform.rotation);

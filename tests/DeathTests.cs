@@ -11,7 +11,7 @@ public class DeathTests : GameTest
         Ai bot = Bot(0f, 8f);
         bot.Sight = 15f;
         int before = bot.score;
-        Do("wait 3");
+        for (int i = 0; i < 100 && Player.Alive; i++) Do("wait 0.1");
         Assert.False(Player.Alive);
         Assert.True(Said("HPText: \"HP 0 / 10\""));
         Assert.Equal("Killed By " + bot.Name, Text("AlertText"));
