@@ -8,9 +8,9 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using UnityEngine;
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered }
-public enum DisconnectCause { ExceptionOnConnect, DisconnectByClientTimeout, DisconnectByServerTimeout, MaxCcuReached }
-public enum CloudRegionCode { eu, us, asia, jp, au, none }
+public enum PhotonTargets { All, Others, MasterClient }
+public enum DisconnectCause { ExceptionOnConnect, DisconnectByClientTimeout, MaxCcuReached }
+public enum CloudRegionCode { eu, us, asia, jp, au }
 
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute { }
@@ -89,7 +89,7 @@ public class PhotonView : Component
     /// <summary>Runs the [PunRPC] methods of that name on this object at once where the target includes this client.</summary>
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
-        if (target == PhotonTargets.Others || target == PhotonTargets.OthersBuffered) return;
+        if (target == PhotonTargets.Others) return;
         if (target == PhotonTargets.MasterClient && !PhotonNetwork.isMasterClient) return;
         object[] args = parameters ?? new object[0];
         foreach (UnityEngine.MonoBehaviour mb in GetComponents<UnityEngine.MonoBehaviour>())

@@ -117,7 +117,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public Transform transform { get { return collider.transform; } }
-        public GameObject gameObject { get { return collider.gameObject; } }
     }
 
     public struct Ray
@@ -129,8 +128,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
-        public float distance;
         public Transform transform { get { return collider.transform; } }
     }
 
@@ -236,7 +233,7 @@ namespace UnityEngine
                 if (near <= far && near < best)
                 {
                     best = near;
-                    hit = new RaycastHit { collider = c, distance = near, point = ray.origin + ray.direction * near };
+                    hit = new RaycastHit { collider = c };
                 }
             }
             return best < float.MaxValue;

@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float time;
         public static float deltaTime = 0.02f;
         public static float fixedDeltaTime = 0.02f;
-        public static int frameCount;
     }
 
     public static class Resources
@@ -78,7 +77,7 @@ namespace UnityEngine
         public static int vSyncCount;
     }
 
-    public enum KeyCode { None, Return, Space, Escape }
+    public enum KeyCode { None, Return }
 
     public static class Input
     {
