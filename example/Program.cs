@@ -58,7 +58,7 @@ public static class Game
         texts = new Dictionary<Component, string>();
         Output.Clear();
         Host.Frame();
-        Watch(true);
+        Watch();
     }
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
@@ -136,12 +136,12 @@ public static class Game
         {
             each?.Invoke();
             Host.Frame();
-            Watch(true);
+            Watch();
         }
     }
 
     /// <summary>Notes the panels that opened or closed and the texts on screen that changed.</summary>
-    static void Watch(bool report)
+    static void Watch()
     {
         string when = When();
         foreach (var p in panels)
@@ -150,7 +150,7 @@ public static class Game
             bool seen = shown.TryGetValue(p.Key, out bool was);
             if (seen && was == now) continue;
             shown[p.Key] = now;
-            if (report && (seen || now)) Output.Add(when + p.Key + (now ? " opened" : " closed"));
+            if (seen || now) Output.Add(when + p.Key + (now ? " opened" : " closed"));
         }
         foreach (GameObject go in Host.Objects.Where(o => o.activeInHierarchy).ToList())
         {
@@ -162,7 +162,7 @@ public static class Game
             texts[c] = text;
             if (!seen && text.Length == 0) continue;
             string label = go.name == "Text" ? go.transform.parent.name : go.name.Replace("(Clone)", "");
-            if (report) Output.Add(when + label + ": \"" + text.Replace("\n", "\\n") + "\"");
+            Output.Add(when + label + ": \"" + text.Replace("\n", "\\n") + "\"");
         }
     }
 }

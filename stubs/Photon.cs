@@ -93,21 +93,19 @@ public class PhotonView : Component
         if (target == PhotonTargets.MasterClient && !PhotonNetwork.isMasterClient) return;
         object[] args = parameters ?? new object[0];
         foreach (UnityEngine.MonoBehaviour mb in GetComponents<UnityEngine.MonoBehaviour>())
-            for (Type t = mb.GetType(); t != null; t = t.BaseType)
+        {
+            MethodInfo m = World.Method(mb.GetType(), methodName);
+            if (m == null || !m.IsDefined(typeof(PunRPC))) continue;
+            ParameterInfo[] ps = m.GetParameters();
+            try
             {
-                MethodInfo m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (m == null || !m.IsDefined(typeof(PunRPC))) continue;
-                ParameterInfo[] ps = m.GetParameters();
-                try
-                {
-                    m.Invoke(mb, ps.Length == 1 && ps[0].ParameterType == typeof(object[]) ? new object[] { args } : args);
-                }
-                catch (TargetInvocationException e)
-                {
-                    ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                }
-                break;
+                m.Invoke(mb, ps.Length == 1 && ps[0].ParameterType == typeof(object[]) ? new object[] { args } : args);
             }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+        }
     }
 }
 
@@ -158,10 +156,9 @@ public static class PhotonNetwork
     {
         offline = false;
         connecting = true;
-        int mine = ++attempt;
-        Host.Schedule(PhotonServer.Latency, () =>
+        attempt++;
+        Reply(() =>
         {
-            if (mine != attempt) return;
             connecting = false;
             if (PhotonServer.Unreachable)
                 Host.Broadcast("OnFailedToConnectToPhoton", DisconnectCause.ExceptionOnConnect);
@@ -209,10 +206,8 @@ public static class PhotonNetwork
             return;
         }
         if (!connected || room != null) return;
-        int mine = attempt;
-        Host.Schedule(PhotonServer.Latency, () =>
+        Reply(() =>
         {
-            if (mine != attempt) return;
             Room open = PhotonServer.rooms.FirstOrDefault(r => r.players.Count < r.maxPlayers);
             if (open == null) Host.Broadcast("OnPhotonRandomJoinFailed");
             else Enter(open);
@@ -229,8 +224,14 @@ public static class PhotonNetwork
         }
         if (!connected || room != null) return;
         PhotonServer.rooms.Add(r);
+        Reply(() => Enter(r));
+    }
+
+    /// <summary>The server's answer comes after its latency, unless the client disconnected or connected anew meanwhile.</summary>
+    static void Reply(Action answer)
+    {
         int mine = attempt;
-        Host.Schedule(PhotonServer.Latency, () => { if (mine == attempt) Enter(r); });
+        Host.Schedule(PhotonServer.Latency, () => { if (mine == attempt) answer(); });
     }
 
     /// <summary>The round trip to the in-process server, in milliseconds.</summary>

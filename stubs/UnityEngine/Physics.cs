@@ -102,14 +102,13 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         [NonSerialized] internal HashSet<Collider> contacts = new HashSet<Collider>();
 
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            velocity += mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? force / mass : force * Time.fixedDeltaTime / mass;
-        }
+        public void AddForce(Vector3 force, ForceMode mode) { velocity += Change(force, mode); }
+        public void AddTorque(Vector3 torque, ForceMode mode) { angularVelocity += Change(torque, mode); }
 
-        public void AddTorque(Vector3 torque, ForceMode mode)
+        /// <summary>An impulse changes the speed at once; a force acts over one fixed step.</summary>
+        Vector3 Change(Vector3 push, ForceMode mode)
         {
-            angularVelocity += mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? torque / mass : torque * Time.fixedDeltaTime / mass;
+            return mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? push / mass : push * Time.fixedDeltaTime / mass;
         }
     }
 
