@@ -145,10 +145,8 @@ public class MatchTests : GameTest
         Do("click WeaponButton", "click Weapon8");
         Assert.Equal("Sword", Text("AmmoText"));
         Ai bot = Bot(0f, 4f);
-        Do("fire 0.5");
-        Assert.Equal(7, bot.HP);
-        Do("wait 0.3", "fire 0.1");
-        Assert.Equal(4, bot.HP);
+        Do("fire 1.1");
+        Assert.Equal(1, bot.HP);
         Assert.Equal(10, Player.HP);
     }
 

@@ -9,7 +9,10 @@ namespace UnityEngine
     public abstract class Collider : Component
     {
         public bool isTrigger;
-        public bool enabled = true;
+        bool on = true;
+
+        /// <summary>Turning a collider off ends its overlaps, so turning it on again begins them anew.</summary>
+        public bool enabled { get { return on; } set { on = value; if (!value) Physics.Forget(this); } }
 
         /// <summary>Half the size of the world box and its centre.</summary>
         internal abstract void Box(out Vector3 center, out Vector3 half);
@@ -134,6 +137,8 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+        internal static void Forget(Collider c) { touching.RemoveWhere(p => p.Item1 == c || p.Item2 == c); }
 
         static IEnumerable<Collider> Colliders()
         {
