@@ -39,7 +39,6 @@ public class Follow_Camera : UnityEngine.MonoBehaviour {
     public void ViewChange()
     {
         vogan = 50;
-        // The exclusive upper bound leaves out the last child of PM.
-        Target = PM.GetChild(UnityEngine.Random.Range(0, PM.childCount - 1));
+        Target = PM.GetChild(UnityEngine.Random.Range(0, PM.childCount));
     }
 }

@@ -348,11 +348,11 @@ public class GameManager : MonoBehaviour
                     }
                     else
                     {
-                        datin[0] = ainame[Random.Range(0, 66)];
+                        datin[0] = ainame[Random.Range(0, 67)];
                     }
                     // Integer Random.Range excludes the upper bound, so this is 1, 2 or 3.
                     datin[1] = Random.Range(1, 4);
-                    int r = Random.Range(0, 3);
+                    int r = Random.Range(0, 4);
                     if (r == 0)
                     {
                         PhotonNetwork.InstantiateSceneObject("Player_AI", new Vector3(Random.Range(122, 159f), 1f, Random.Range(-91f, -170f)),
@@ -662,8 +662,8 @@ public class GameManager : MonoBehaviour
         {
             bugdead(3);
         }
-        // Checked before the clamp, so overkill damage still leaves both values at the same
-        // offset.
+        // Checked before the clamp, which moves both values together, so overkill damage still
+        // leaves them at the same offset.
         if (PC.HP+1168 != hp)
         {
             bugdead(5);
@@ -672,6 +672,7 @@ public class GameManager : MonoBehaviour
         if (PC.HP < 0)
         {
             PC.HP = 0;
+            hp = 1168;
         }
         
         float dmg = (float)PC.HP / (float)PC.MaxHP;

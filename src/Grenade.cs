@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public class Grenade : MonoBehaviour {
     public int Owner = 1;
+    bool active = true;
 
 	void Start () {
         Invoke("boom", 3.3f);
@@ -13,6 +14,13 @@ public class Grenade : MonoBehaviour {
 
     void boom()
     {
+        // Destroy waits for the frame's end, so a timer and a contact, or two contacts, may both
+        // land here; only the first explodes.
+        if (!active)
+        {
+            return;
+        }
+        active = false;
         GameObject cubesc = Instantiate(Resources.Load("Explosion"), transform.position, Quaternion.identity) as GameObject;
         cubesc.GetComponent<Explosion>().setExplosion(Owner,10);
         Destroy(gameObject);

@@ -79,8 +79,8 @@ public class Playbutton : MonoBehaviour {
         dat[2] = PlayerPrefs.GetInt("Base",36);
         dat[3] = PlayerPrefs.GetInt("Item", 20);
         dat[4] = 1;
-        // Integer Random.Range excludes 3, so one of the first three spawn areas is chosen.
-        int r = UnityEngine.Random.Range(0,3);
+        // Integer Random.Range excludes 4, so one of the four spawn areas is chosen.
+        int r = UnityEngine.Random.Range(0,4);
         if (r==0)
         {
             PhotonNetwork.Instantiate("Player_01", new Vector3(UnityEngine.Random.Range(122, 159f), 12f, UnityEngine.Random.Range(-91f, -170f)),
@@ -133,7 +133,7 @@ public class Playbutton : MonoBehaviour {
         dat[2] = PlayerPrefs.GetInt("Base", 36);
         dat[3] = PlayerPrefs.GetInt("Item", 20);
         dat[4] = 1;
-        int r = UnityEngine.Random.Range(0, 3);
+        int r = UnityEngine.Random.Range(0, 4);
         if (r == 0)
         {
             PhotonNetwork.Instantiate("Player_01", new Vector3(UnityEngine.Random.Range(122, 159f), 12f, UnityEngine.Random.Range(-91f, -170f)),
@@ -154,6 +154,7 @@ public class Playbutton : MonoBehaviour {
             PhotonNetwork.Instantiate("Player_01", new Vector3(UnityEngine.Random.Range(71, 136f), 12f, UnityEngine.Random.Range(214f, 166f)),
             Quaternion.identity, 0, dat);
         }
+        GameObject.Find("GameManager").GetComponent<GameManager>().setLevel(1);
         ViewManager.VM.inGame();
         // Goes through addExpd, which skips the tamper checks and the level-up, so the experience
         // is only counted toward levels on the next addExp.

@@ -424,7 +424,7 @@ public class Player_Controller : MonoBehaviour {
                         }
                         else
                         {
-                            Shoot_Count = 0;
+                            Shoot_Count = Wepon_Reload - (Weapon7ammo - GM.weaponammoen);
 
                             Weapon7ammo = GM.weaponammoen;
                         }

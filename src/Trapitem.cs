@@ -7,9 +7,16 @@ using UnityEngine;
 public class Trapitem : MonoBehaviour
 {
     public int Owner = 1;
+    bool active = true;
 
     void boom()
     {
+        // Two touches in one step both land here before the deferred Destroy; only the first explodes.
+        if (!active)
+        {
+            return;
+        }
+        active = false;
         GameObject cubesc = Instantiate(Resources.Load("Explosion"), transform.position, Quaternion.identity) as GameObject;
         cubesc.GetComponent<Explosion>().setExplosion(Owner, 10);
         Destroy(gameObject);

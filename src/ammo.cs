@@ -18,9 +18,6 @@ public class ammo : MonoBehaviour
     {
         transform.rotation = Quaternion.Euler(new Vector3(0, 90, 30));
         check();
-        // check re-schedules itself, so this call starts a second timer alongside the direct call
-        // above.
-        Invoke("check", 1f);
         StartCoroutine("FUpdate");
     }
 

@@ -3,6 +3,7 @@ using UnityEngine;
 public class dinamite : MonoBehaviour
 {
     public int Owner= 1;
+    bool active = true;
 
 	void Start()
 	{
@@ -13,6 +14,12 @@ public class dinamite : MonoBehaviour
     /// </summary>
     void boom()
 	{
+		// Two contacts in one step both land here before the deferred Destroy; only the first explodes.
+		if (!active)
+		{
+			return;
+		}
+		active = false;
 		GameObject bullet = Instantiate(Resources.Load("Explosion"), transform.position, Quaternion.identity) as GameObject;
 		bullet.GetComponent<Explosion>().setExplosion(Owner, 10);
         Destroy(gameObject);

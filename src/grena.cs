@@ -18,7 +18,6 @@ public class grena : MonoBehaviour
     {
         transform.rotation = Quaternion.Euler(new Vector3(0, 90, 30));
         check();
-        Invoke("check", 1f);
         StartCoroutine("FUpdate");
     }
 

@@ -14,7 +14,6 @@ public class medikit : MonoBehaviour
 	void Start ()
 	{
 		check ();
-		Invoke ("check", 1f);
 		StartCoroutine ("FUpdate");
 	}
 

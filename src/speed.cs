@@ -14,7 +14,6 @@ public class speed : MonoBehaviour
 	{
 		transform.rotation = Quaternion.Euler (new Vector3 (0f, 90f, 30f));
 		check ();
-		Invoke ("check", 1f);
 		StartCoroutine ("FUpdate");
 	}
 

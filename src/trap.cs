@@ -6,14 +6,12 @@ public class trap : MonoBehaviour
 	private float f;
 	
 	/// <summary>
-	/// check runs immediately and again after one second; each check schedules another, so two
-	/// chains run.
+	/// check runs immediately and schedules itself again every second.
 	/// </summary>
 	void Start ()
 	{
 		transform.rotation = Quaternion.Euler (new Vector3 (0, 90, 30));
 		check ();
-		Invoke ("check", 1);
 		StartCoroutine ("FUpdate");
 	}
 

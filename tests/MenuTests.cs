@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
@@ -83,9 +84,20 @@ public class MenuTests : GameTest
         Assert.Equal("10", Text("GoldText"));
         Assert.False(GM.GA.activeSelf);
         Assert.False(ServerManager.SM.ad);
+        // A trap laid before giving up kills a bot once the menu is back, which levels up the
+        // finished game; an ad start still begins at level 1.
+        Do("name Tester", "click PlayButton", "wait 3");
+        Touch<trap>(GM.Grenade);
+        Do("click Trap", "wait 1.5", "click GiveUp", "wait 3.1");
+        Ai bot = GM.AM.GetChild(0).GetComponent<Ai>();
+        bot.transform.position = Host.Objects.Single(o => o.name == "Trap(Clone)").transform.position;
+        Do("wait 0.1");
+        Assert.Equal("LV.2", Text("Exp_Level"));
+        int score = GM.Score;
         Obj("PlayButton").GetComponent<Playbutton>().OnClicked5();
         Do("wait 0.1");
-        Assert.Equal("2000", Text("Score_Text"));
+        Assert.Equal((score + 2000).ToString(), Text("Score_Text"));
+        Assert.Equal("LV.1", Text("Exp_Level"));
         Assert.Equal(1, GM.Level);
     }
 
