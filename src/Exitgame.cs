@@ -21,7 +21,7 @@ public class Exitgame : MonoBehaviour
         if (f > 0f)
         {
             f -= Time.deltaTime;
-            if (r.GetActive() == false)
+            if (r.activeSelf == false)
             {
                 r.SetActive(true);
             }
@@ -29,7 +29,7 @@ public class Exitgame : MonoBehaviour
         }
         else if (really)
         {
-            if (r.GetActive() == true)
+            if (r.activeSelf == true)
             {
                 r.SetActive(false);
             }
