@@ -241,7 +241,7 @@ public class GameManager : MonoBehaviour
         Expb = 1000 + 268;
         Score = 0;
         Exp_Level.text = "LV.1";
-        Score_Text.text = 0 + "";
+        Score_Text.text = "0";
         Exp_Gauge.value = 0;
         HP_Gauge.value = 1;
         HPText.text = "HP 10 / 10";
@@ -484,7 +484,7 @@ public class GameManager : MonoBehaviour
         for (int i = 0; i < PM.childCount; i++)
         {
 
-            Player_Controller male = (Player_Controller)PM.GetChild(i).GetComponent<Player_Controller>();
+            Player_Controller male = PM.GetChild(i).GetComponent<Player_Controller>();
 
             StringBuilder sb2 = new StringBuilder();
             sb2.Append(male.name);
@@ -499,7 +499,7 @@ public class GameManager : MonoBehaviour
         for (int i = 0; i < AM.childCount; i++)
         {
 
-            Ai male = (Ai)AM.GetChild(i).GetComponent<Ai>();
+            Ai male = AM.GetChild(i).GetComponent<Ai>();
 
             StringBuilder sb2 = new StringBuilder();
             sb2.Append(male.Name);
@@ -632,9 +632,8 @@ public class GameManager : MonoBehaviour
             hp = PC.MaxHP+1168;
         }
         // Speed modifier grows as HP drops: 0 at full health, 1 at zero HP.
-        PC.Speed_Vogan3 = 1f - ((float)PC.HP) / (float)PC.MaxHP;
-        float dmg = (float)PC.HP / (float)PC.MaxHP;
-        HP_Gauge.value = dmg;
+        PC.Speed_Vogan3 = 1f - (float)PC.HP / PC.MaxHP;
+        HP_Gauge.value = (float)PC.HP / PC.MaxHP;
         StringBuilder sb = new StringBuilder();
         sb.Append("HP ");
         sb.Append(PC.HP);
@@ -649,7 +648,7 @@ public class GameManager : MonoBehaviour
     {
         PC.HP -= h;
         hp -= h;
-        PC.Speed_Vogan3 = 1f - ((float)PC.HP) / (float)PC.MaxHP;
+        PC.Speed_Vogan3 = 1f - (float)PC.HP / PC.MaxHP;
         if (Level + 1265 != Levelb && PC.Alive)
         {
             bugdead(1);
@@ -675,8 +674,7 @@ public class GameManager : MonoBehaviour
             hp = 1168;
         }
         
-        float dmg = (float)PC.HP / (float)PC.MaxHP;
-        HP_Gauge.value = dmg;
+        HP_Gauge.value = (float)PC.HP / PC.MaxHP;
         StringBuilder sb = new StringBuilder();
         sb.Append("HP ");
         sb.Append(PC.HP);
@@ -691,8 +689,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     void setGauge()
     {
-        float exg = (float)Exp / (float)NeedExp;
-        Exp_Gauge.value = exg;
+        Exp_Gauge.value = (float)Exp / NeedExp;
     }
 
 }

@@ -123,27 +123,27 @@ public class Player_Controller : MonoBehaviour {
             {
                 if (weaponpower == 3)
                 {
-                    Weapon3ammo += (weaponpower = (PlayerPrefs.GetInt("TAA", 0) - 1010));
+                    Weapon3ammo += PlayerPrefs.GetInt("TAA", 0) - 1010;
                 }
                 else if (weaponpower == 6)
                 {
-                    Weapon6ammo += (weaponpower = (PlayerPrefs.GetInt("TAA", 0) - 1010));
+                    Weapon6ammo += PlayerPrefs.GetInt("TAA", 0) - 1010;
                 }
                 else if (weaponpower == 7)
                 {
-                    Weapon7ammo += (weaponpower = (PlayerPrefs.GetInt("TAA", 0) - 1010));
+                    Weapon7ammo += PlayerPrefs.GetInt("TAA", 0) - 1010;
                 }
                 else if (weaponpower == 9)
                 {
-                    Weapon9ammo += (weaponpower = (PlayerPrefs.GetInt("TAA", 0) - 1010));
+                    Weapon9ammo += PlayerPrefs.GetInt("TAA", 0) - 1010;
                 }
                 else if (weaponpower == 10)
                 {
-                    Weapon10ammo += (weaponpower = (PlayerPrefs.GetInt("TAA", 0) - 1010));
+                    Weapon10ammo += PlayerPrefs.GetInt("TAA", 0) - 1010;
                 }
                 else if (weaponpower == 11)
                 {
-                    Weapon11ammo += (weaponpower = (PlayerPrefs.GetInt("TAA", 0) - 1010));
+                    Weapon11ammo += PlayerPrefs.GetInt("TAA", 0) - 1010;
                 }
             }
 
@@ -875,7 +875,7 @@ public class Player_Controller : MonoBehaviour {
                 ani.SetBool("Shoot_c", false);
             }
         }
-        catch (System.Exception e) { }
+        catch (System.Exception) { }
     }
 
     public void Control(Vector2 move)
@@ -1204,7 +1204,7 @@ public class Player_Controller : MonoBehaviour {
     [PunRPC]
     void Dynamite(object[] i)
     {
-        GameObject _dynamite = Instantiate(Resources.Load("Dynamite") as GameObject, (Vector3)i[1], (Quaternion)i[2]) as GameObject;
+        GameObject _dynamite = Instantiate(Resources.Load("Dynamite"), (Vector3)i[1], (Quaternion)i[2]) as GameObject;
 
         _dynamite.GetComponent<dinamite>().Owner = (int)i[0];
 
@@ -1214,7 +1214,7 @@ public class Player_Controller : MonoBehaviour {
     [PunRPC]
     void Grenade(object[] i)
     {
-        GameObject _grenade = Instantiate(Resources.Load("Grenade") as GameObject, (Vector3)i[1], (Quaternion)i[2]) as GameObject;
+        GameObject _grenade = Instantiate(Resources.Load("Grenade"), (Vector3)i[1], (Quaternion)i[2]) as GameObject;
 
         _grenade.GetComponent<Grenade>().Owner =(int)i[0];
 
@@ -1225,7 +1225,7 @@ public class Player_Controller : MonoBehaviour {
     [PunRPC]
     void Trap(object[] i)
     {
-        GameObject _trap = Instantiate(Resources.Load("Trap") as GameObject, (Vector3)i[1], (Quaternion)i[2]) as GameObject;
+        GameObject _trap = Instantiate(Resources.Load("Trap"), (Vector3)i[1], (Quaternion)i[2]) as GameObject;
 
         _trap.GetComponent<Trapitem>().Owner = (int)i[0];
 
@@ -1237,13 +1237,7 @@ public class Player_Controller : MonoBehaviour {
     public void ShootRPC(object[] i)
     {
         
-        bool ismine = false;
-
-
-        if(pv.isMine)
-        {
-            ismine= true;
-        }
+        bool ismine = pv.isMine;
         
         if ((int)i[0] == 8) {
 
@@ -1290,7 +1284,7 @@ public class Player_Controller : MonoBehaviour {
                 }
                 else
                 {
-                    _bullet = Instantiate(Resources.Load("Bullet") as GameObject, shotpo, transform.rotation) as GameObject;
+                    _bullet = Instantiate(Resources.Load("Bullet"), shotpo, transform.rotation) as GameObject;
 
                     if (i.Length > 2)
                     {
@@ -1328,7 +1322,7 @@ public class Player_Controller : MonoBehaviour {
             }
             else
             {
-                _bullet = Instantiate(Resources.Load("Bullet") as GameObject, shotpo, transform.rotation) as GameObject;
+                _bullet = Instantiate(Resources.Load("Bullet"), shotpo, transform.rotation) as GameObject;
 
                 if (i.Length > 2)
                 {
@@ -1373,7 +1367,7 @@ public class Player_Controller : MonoBehaviour {
                 }
                 else
                 {
-                    _exp = Instantiate(Resources.Load("Exp") as GameObject, transform.position, Quaternion.Euler(new Vector3(30, 0, 0)))as GameObject;
+                    _exp = Instantiate(Resources.Load("Exp"), transform.position, Quaternion.Euler(new Vector3(30, 0, 0)))as GameObject;
 
                     _exp.GetComponent<Exp>().Setting(_s, transform.position, EG);
                 }

@@ -151,7 +151,7 @@ public class WeaponSelect : MonoBehaviour
 		if(GM ==null)
 			GM = GameObject.Find("GameManager").GetComponent<GameManager>();
 		// The ammo label resets to "0", except for weapon 8, which shows "Sword".
-		GM.AmmoText.text = 0+(string.Empty);
+		GM.AmmoText.text = "0";
 		if(Weapon ==1)
 		{
 			WC.sprite = w[0];
