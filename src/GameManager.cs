@@ -61,7 +61,7 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// Experience needed per level step: NeedExp = Level * 50, so level 3 needs 150.
     /// </summary>
-    private int Levelbx = 50;
+    private int ExpPerLevel = 50;
     private string[] ainame = new string[67];
     public float ping;
     public float ping2;
@@ -69,7 +69,7 @@ public class GameManager : MonoBehaviour
     /// Bot budget: bots are only spawned while bot count is below this minus the number of players.
     /// </summary>
     public int aiai = 9;
-    private int analy;
+    private int rankRefreshes;
     public int weaponammoen = 1000 + 238;
     public static int Weapon_Handgun = 1; 
 
@@ -268,7 +268,7 @@ public class GameManager : MonoBehaviour
         Level = l;
         Levelb = 1000 + l + 265;
 
-        NeedExp = l * Levelbx;
+        NeedExp = l * ExpPerLevel;
         Exp_Level.text = "LV." + l;
     }
     /// <summary>
@@ -465,13 +465,13 @@ public class GameManager : MonoBehaviour
     /// </summary>
     void updateRank()
     {
-        int pa = PhotonNetwork.GetPing();
+        int currentPing = PhotonNetwork.GetPing();
         StringBuilder sbping = new StringBuilder();
         sbping.Append("Ping : ");
-        sbping.Append(pa);
+        sbping.Append(currentPing);
         PingText.text = sbping.ToString();
         // Ping is in milliseconds; 100 ms gives 0.12.
-        ping2 = pa * 0.0012f;
+        ping2 = currentPing * 0.0012f;
 
         Dictionary<string, int> dic = new Dictionary<string, int>();
 
@@ -484,29 +484,29 @@ public class GameManager : MonoBehaviour
         for (int i = 0; i < PM.childCount; i++)
         {
 
-            Player_Controller male = PM.GetChild(i).GetComponent<Player_Controller>();
+            Player_Controller player = PM.GetChild(i).GetComponent<Player_Controller>();
 
             StringBuilder sb2 = new StringBuilder();
-            sb2.Append(male.name);
+            sb2.Append(player.name);
             sb2.Append(" (");
-            sb2.Append(male.score);
+            sb2.Append(player.score);
             sb2.Append(")");
             // The key includes the score, so two entries only merge when both name and score are
             // equal.
-            dic[sb2.ToString()] = male.score;
+            dic[sb2.ToString()] = player.score;
         }
 
         for (int i = 0; i < AM.childCount; i++)
         {
 
-            Ai male = AM.GetChild(i).GetComponent<Ai>();
+            Ai bot = AM.GetChild(i).GetComponent<Ai>();
 
             StringBuilder sb2 = new StringBuilder();
-            sb2.Append(male.Name);
+            sb2.Append(bot.Name);
             sb2.Append(" (");
-            sb2.Append(male.score);
+            sb2.Append(bot.score);
             sb2.Append(")");
-            dic[sb2.ToString()] = male.score;
+            dic[sb2.ToString()] = bot.score;
         }
 
         var sort = dic.OrderByDescending(n => n.Value);
@@ -535,14 +535,14 @@ public class GameManager : MonoBehaviour
         Invoke("updateRank", 3f);
         // Every 20 refreshes (about 60 s) a screen hit is sent, and the master caps the room at 23
         // players.
-        analy += 1;
-        if (analy >= 20)
+        rankRefreshes += 1;
+        if (rankRefreshes >= 20)
         {
-            analy = 0;
-            StringBuilder analog = new StringBuilder();
-            analog.Append("Game-");
-            analog.Append(Application.platform.ToString());
-            GoogleAnalytics.Client.SendScreenHit(analog.ToString());
+            rankRefreshes = 0;
+            StringBuilder screenName = new StringBuilder();
+            screenName.Append("Game-");
+            screenName.Append(Application.platform.ToString());
+            GoogleAnalytics.Client.SendScreenHit(screenName.ToString());
 
             if (PhotonNetwork.isMasterClient && PhotonNetwork.room.maxPlayers > 23)
             {
@@ -576,7 +576,7 @@ public class GameManager : MonoBehaviour
         HPHitp(1);
         Exp = Exp - NeedExp;
         Expb = Expb - NeedExp;
-        NeedExp = Level * Levelbx;
+        NeedExp = Level * ExpPerLevel;
         StringBuilder sb = new StringBuilder();
         sb.Append("LV.");
         sb.Append(Level);

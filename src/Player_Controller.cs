@@ -118,30 +118,30 @@ public class Player_Controller : MonoBehaviour {
 
         if (pv.isMine)
         {
-            int weaponpower = PlayerPrefs.GetInt("TAT",99);
-            if (weaponpower != 99)
+            int weaponType = PlayerPrefs.GetInt("TAT",99);
+            if (weaponType != 99)
             {
-                if (weaponpower == 3)
+                if (weaponType == 3)
                 {
                     Weapon3ammo += PlayerPrefs.GetInt("TAA", 0) - 1010;
                 }
-                else if (weaponpower == 6)
+                else if (weaponType == 6)
                 {
                     Weapon6ammo += PlayerPrefs.GetInt("TAA", 0) - 1010;
                 }
-                else if (weaponpower == 7)
+                else if (weaponType == 7)
                 {
                     Weapon7ammo += PlayerPrefs.GetInt("TAA", 0) - 1010;
                 }
-                else if (weaponpower == 9)
+                else if (weaponType == 9)
                 {
                     Weapon9ammo += PlayerPrefs.GetInt("TAA", 0) - 1010;
                 }
-                else if (weaponpower == 10)
+                else if (weaponType == 10)
                 {
                     Weapon10ammo += PlayerPrefs.GetInt("TAA", 0) - 1010;
                 }
-                else if (weaponpower == 11)
+                else if (weaponType == 11)
                 {
                     Weapon11ammo += PlayerPrefs.GetInt("TAA", 0) - 1010;
                 }
@@ -366,12 +366,12 @@ public class Player_Controller : MonoBehaviour {
                     }
                     else if (Weapon == 3)
                     {
-                        int _ca = Weapon3ammo - GM.weaponammoen - Wepon_Reload;
+                        int _reserve = Weapon3ammo - GM.weaponammoen - Wepon_Reload;
 
-                        if (_ca >= 0)
+                        if (_reserve >= 0)
                         {
                             Shoot_Count = 0;
-                            Weapon3ammo = _ca + GM.weaponammoen;
+                            Weapon3ammo = _reserve + GM.weaponammoen;
 
                         }
                         else
@@ -390,12 +390,12 @@ public class Player_Controller : MonoBehaviour {
                     }
                     else if (Weapon == 6)
                     {
-                        int _ca = Weapon6ammo - GM.weaponammoen - Wepon_Reload;
+                        int _reserve = Weapon6ammo - GM.weaponammoen - Wepon_Reload;
 
-                        if (_ca >= 0)
+                        if (_reserve >= 0)
                         {
                             Shoot_Count = 0;
-                            Weapon6ammo = _ca + GM.weaponammoen;
+                            Weapon6ammo = _reserve + GM.weaponammoen;
 
                         }
                         else
@@ -414,12 +414,12 @@ public class Player_Controller : MonoBehaviour {
                     }
                     else if (Weapon == 7)
                     {
-                        int _ca = Weapon7ammo - GM.weaponammoen - Wepon_Reload;
+                        int _reserve = Weapon7ammo - GM.weaponammoen - Wepon_Reload;
 
-                        if (_ca >= 0)
+                        if (_reserve >= 0)
                         {
                             Shoot_Count = 0;
-                            Weapon7ammo = _ca + GM.weaponammoen;
+                            Weapon7ammo = _reserve + GM.weaponammoen;
 
                         }
                         else
@@ -438,12 +438,12 @@ public class Player_Controller : MonoBehaviour {
                     }
                     else if (Weapon == 9)
                     {
-                        int _ca = Weapon9ammo - GM.weaponammoen - Wepon_Reload;
+                        int _reserve = Weapon9ammo - GM.weaponammoen - Wepon_Reload;
 
-                        if (_ca >= 0)
+                        if (_reserve >= 0)
                         {
                             Shoot_Count = 0;
-                            Weapon9ammo = _ca + GM.weaponammoen;
+                            Weapon9ammo = _reserve + GM.weaponammoen;
 
                         }
                         else
@@ -462,12 +462,12 @@ public class Player_Controller : MonoBehaviour {
                     }
                     else if (Weapon == 10)
                     {
-                        int _ca = Weapon10ammo - GM.weaponammoen - Wepon_Reload;
+                        int _reserve = Weapon10ammo - GM.weaponammoen - Wepon_Reload;
 
-                        if (_ca >= 0)
+                        if (_reserve >= 0)
                         {
                             Shoot_Count = 0;
-                            Weapon10ammo = _ca + GM.weaponammoen;
+                            Weapon10ammo = _reserve + GM.weaponammoen;
 
                         }
                         else
@@ -486,12 +486,12 @@ public class Player_Controller : MonoBehaviour {
                     }
                     else if (Weapon == 11)
                     {
-                        int _ca = Weapon11ammo - GM.weaponammoen - Wepon_Reload;
+                        int _reserve = Weapon11ammo - GM.weaponammoen - Wepon_Reload;
 
-                        if (_ca >= 0)
+                        if (_reserve >= 0)
                         {
                             Shoot_Count = 0;
-                            Weapon11ammo = _ca + GM.weaponammoen;
+                            Weapon11ammo = _reserve + GM.weaponammoen;
 
                         }
                         else
@@ -538,14 +538,14 @@ public class Player_Controller : MonoBehaviour {
         if (hptime <= 0.0)
         {
             LastHitOwner = -2;
-            int _p = MaxHP / 10;
-            if(_p>4)
+            int _heal = MaxHP / 10;
+            if(_heal>4)
             {
-                _p = 4;
+                _heal = 4;
             }
-            GM.HPHitp(_p);
+            GM.HPHitp(_heal);
 
-            hptime = 5f+_p;
+            hptime = 5f+_heal;
         }
         else
         {
@@ -644,21 +644,21 @@ public class Player_Controller : MonoBehaviour {
         {
             GM.AmmoText.text = "0";
 
-            int _laveShot = Wepon_Reload - Shoot_Count;
+            int _leftShot = Wepon_Reload - Shoot_Count;
 
 
-            if (_laveShot > 0 && (reload==false))
+            if (_leftShot > 0 && (reload==false))
             {
                 if(Weapon==3)
                 {
-                    Weapon3ammo += _laveShot;
+                    Weapon3ammo += _leftShot;
                  
                 }
-                else if(Weapon==6) { Weapon6ammo += _laveShot; }
-                else if(Weapon==7) { Weapon7ammo += _laveShot; }
-                else if(Weapon==9) { Weapon9ammo += _laveShot; }
-                else if(Weapon==10) { Weapon10ammo += _laveShot; }
-                else if(Weapon==11) { Weapon11ammo += _laveShot; }
+                else if(Weapon==6) { Weapon6ammo += _leftShot; }
+                else if(Weapon==7) { Weapon7ammo += _leftShot; }
+                else if(Weapon==9) { Weapon9ammo += _leftShot; }
+                else if(Weapon==10) { Weapon10ammo += _leftShot; }
+                else if(Weapon==11) { Weapon11ammo += _leftShot; }
             }
         }
 
@@ -1346,9 +1346,9 @@ public class Player_Controller : MonoBehaviour {
         {
             if (pv.isMine)
             {
-                int _s = coll.GetComponent<ScoreBox>().Score;
+                int _score = coll.GetComponent<ScoreBox>().Score;
 
-                GM.addExp(_s);
+                GM.addExp(_score);
 
                 SoundManager.SM.PlayAudio(SoundManager.SM.GetPoint, 1f);
 
@@ -1358,7 +1358,7 @@ public class Player_Controller : MonoBehaviour {
                 {
                     _exp = EG.GetChild(0).gameObject;
 
-                    _exp.GetComponent<Exp>().Setting(_s, transform.position, EG);
+                    _exp.GetComponent<Exp>().Setting(_score, transform.position, EG);
 
                     _exp.transform.parent = null;
 
@@ -1369,7 +1369,7 @@ public class Player_Controller : MonoBehaviour {
                 {
                     _exp = Instantiate(Resources.Load("Exp"), transform.position, Quaternion.Euler(new Vector3(30, 0, 0)))as GameObject;
 
-                    _exp.GetComponent<Exp>().Setting(_s, transform.position, EG);
+                    _exp.GetComponent<Exp>().Setting(_score, transform.position, EG);
                 }
             }
 
@@ -1405,15 +1405,15 @@ public class Player_Controller : MonoBehaviour {
         }
         else if (coll.CompareTag("Sword"))
         {
-            Sword _s = coll.GetComponent<Sword>();
+            Sword _sword = coll.GetComponent<Sword>();
             
-            if (pv.isMine&&_s.PC.PID!=PID)
+            if (pv.isMine&&_sword.PC.PID!=PID)
             {
                 if (Alive)
                 {
                     SoundManager.SM.PlayAudio(SoundManager.SM.Impact, 0.8f);
 
-                    GM.HPHitm(_s.Power);
+                    GM.HPHitm(_sword.Power);
                     hptime = 12f;
                     if (HP <= 0)
                     {
@@ -1421,9 +1421,9 @@ public class Player_Controller : MonoBehaviour {
                         {
                             PhotonView EPV = GM.PM.GetChild(_pm).GetComponent<PhotonView>();
 
-                            if ((int)EPV.instantiationData[0] == _s.PC.PID)
+                            if ((int)EPV.instantiationData[0] == _sword.PC.PID)
                             {
-                                dead(_s.PC.PID, (string)EPV.instantiationData[1]);
+                                dead(_sword.PC.PID, (string)EPV.instantiationData[1]);
                             }
                         }
                     }
@@ -1535,11 +1535,11 @@ public class Player_Controller : MonoBehaviour {
         {
             GM.setKilltime();
             GM.setKillcount();
-            StringBuilder _s = new StringBuilder();
-            StringBuilder _s2 = new StringBuilder();
+            StringBuilder _multiKill = new StringBuilder();
+            StringBuilder _message = new StringBuilder();
            
 
-                _s.Append("\n");
+                _multiKill.Append("\n");
 
 
             int myscore = (int)o[5];
@@ -1547,39 +1547,39 @@ public class Player_Controller : MonoBehaviour {
             if (GM.killcount >= 6)
             {
               
-                _s.Append("Crazy Kill!");
+                _multiKill.Append("Crazy Kill!");
                 myscore += 200;
             }
             else if (GM.killcount == 5)
             {
                 
-                _s.Append("Penta  Kill!");
+                _multiKill.Append("Penta  Kill!");
                 myscore += 200;
             }
             else if (GM.killcount == 4)
             {
                
-                _s.Append("Quadra  Kill!");
+                _multiKill.Append("Quadra  Kill!");
                 myscore += 150;
             }
             else if (GM.killcount == 3)
             {
                
-                _s.Append("Triple Kill!");
+                _multiKill.Append("Triple Kill!");
                 myscore += 100;
             }
             else if (GM.killcount == 2)
             {
                 
-                _s.Append("Double Kill!");
+                _multiKill.Append("Double Kill!");
                 myscore += 50;
             }
 
-            _s2.Append("You Killed ");
-            _s2.Append((string)o[2]);
-            _s2.Append(_s.ToString());
+            _message.Append("You Killed ");
+            _message.Append((string)o[2]);
+            _message.Append(_multiKill.ToString());
 
-            GM.AlretText.GetComponent<AlertText>().setText(_s2.ToString(), 1, 3f);
+            GM.AlretText.GetComponent<AlertText>().setText(_message.ToString(), 1, 3f);
 
             GetComponent<PhotonView>().RPC("GoldGenerator", PhotonTargets.MasterClient, transform.position);
           
