@@ -21,8 +21,8 @@ public class Grenade : MonoBehaviour {
             return;
         }
         active = false;
-        GameObject cubesc = Instantiate(Resources.Load("Explosion"), transform.position, Quaternion.identity) as GameObject;
-        cubesc.GetComponent<Explosion>().setExplosion(Owner,10);
+        GameObject explosion = Instantiate(Resources.Load("Explosion"), transform.position, Quaternion.identity) as GameObject;
+        explosion.GetComponent<Explosion>().setExplosion(Owner,10);
         Destroy(gameObject);
     }
 

@@ -11,40 +11,40 @@ public class Playbutton : MonoBehaviour {
     /// Returns true when the name contains any blocked word. The match is a case-sensitive
     /// substring test.
     /// </summary>
-    public bool Check(String a)
+    public bool Check(String text)
     {
-        Boolean bo = false;
-        if (a.Contains("느금")){
-            bo = true;
-        }else if(a.Contains("애미")){
-            bo = true;
-        }else if (a.Contains("애비")){
-            bo = true;
-        }else if (a.Contains("씨발")){
-            bo = true;
-        }else if (a.Contains("좆")){
-            bo = true;
+        Boolean blocked = false;
+        if (text.Contains("느금")){
+            blocked = true;
+        }else if(text.Contains("애미")){
+            blocked = true;
+        }else if (text.Contains("애비")){
+            blocked = true;
+        }else if (text.Contains("씨발")){
+            blocked = true;
+        }else if (text.Contains("좆")){
+            blocked = true;
         }
-        else if (a.Contains("개새끼")){
-            bo = true;
-        }else if (a.Contains("니미")){
-            bo = true;
-        }else if (a.Contains("창년")){
-            bo = true;
-        }else if (a.Contains("창녀")){
-            bo = true;
-        }else if (a.Contains("sex")){
-            bo = true;
-        }else if (a.Contains("섹스")){
-            bo = true;
-        }else if (a.Contains("따먹")){
-             bo = true;
-        }else if (a.Contains("보지")){
-             bo = true;
-        }else if (a.Contains("자지")) {
-            bo = true;
+        else if (text.Contains("개새끼")){
+            blocked = true;
+        }else if (text.Contains("니미")){
+            blocked = true;
+        }else if (text.Contains("창년")){
+            blocked = true;
+        }else if (text.Contains("창녀")){
+            blocked = true;
+        }else if (text.Contains("sex")){
+            blocked = true;
+        }else if (text.Contains("섹스")){
+            blocked = true;
+        }else if (text.Contains("따먹")){
+             blocked = true;
+        }else if (text.Contains("보지")){
+             blocked = true;
+        }else if (text.Contains("자지")) {
+            blocked = true;
         }
-        return bo;
+        return blocked;
     }
 
     /// <summary>

@@ -17,30 +17,30 @@ public class SoundManager : MonoBehaviour
 	/// </summary>
 	public void PlayAudio(AudioClip ac, float vol)
 	{
-		bool isPlaying = false;
+		bool played = false;
 
-		AudioSource[] ass = GetComponents<AudioSource>();
-		for(int i = 0; i < ass.Length; i++)
+		AudioSource[] sources = GetComponents<AudioSource>();
+		for(int i = 0; i < sources.Length; i++)
 		{
-			if(!ass[i].isPlaying)
+			if(!sources[i].isPlaying)
 			{
-				isPlaying = true;
-				PlaySource(ass[i], ac, vol);
+				played = true;
+				PlaySource(sources[i], ac, vol);
 				break;
 			}
 		}
 
-		if(!isPlaying)
+		if(!played)
 		{
 			PlaySource(gameObject.AddComponent<AudioSource>(), ac, vol);
 		}
 	}
 
-	private void PlaySource(AudioSource ads, AudioClip ac, float volume)
+	private void PlaySource(AudioSource source, AudioClip ac, float volume)
 	{
-		ads.playOnAwake = false;
-		ads.clip = ac;
-		ads.volume = volume;
-		ads.Play();
+		source.playOnAwake = false;
+		source.clip = ac;
+		source.volume = volume;
+		source.Play();
 	}
 }

@@ -15,12 +15,12 @@ public class aiget : MonoBehaviour {
 		{
 			// The multiplier is (aiai - PM.childCount) / 2 with integer division, and at least 1.
 			// For example, aiai 10 with 4 children gives 3.
-			int getscore = (AI.GM.aiai-AI.GM.PM.childCount)/2;
-			if(getscore<1)
-				getscore=1;
+			int multiplier = (AI.GM.aiai-AI.GM.PM.childCount)/2;
+			if(multiplier<1)
+				multiplier=1;
 
 			// Score goes to all clients, while hits go only to the master client.
-			AI.pv.RPC("scoreup",PhotonTargets.All,coll.GetComponent<ScoreBox>().Score*getscore);
+			AI.pv.RPC("scoreup",PhotonTargets.All,coll.GetComponent<ScoreBox>().Score*multiplier);
 		}
 		if(coll.CompareTag("Sword"))//\uce7c
 		{

@@ -20,8 +20,8 @@ public class dinamite : MonoBehaviour
 			return;
 		}
 		active = false;
-		GameObject bullet = Instantiate(Resources.Load("Explosion"), transform.position, Quaternion.identity) as GameObject;
-		bullet.GetComponent<Explosion>().setExplosion(Owner, 10);
+		GameObject explosion = Instantiate(Resources.Load("Explosion"), transform.position, Quaternion.identity) as GameObject;
+		explosion.GetComponent<Explosion>().setExplosion(Owner, 10);
         Destroy(gameObject);
 	}
 
