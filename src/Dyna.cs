@@ -3,7 +3,7 @@ using System.Collections;
 
 public class Dyna : MonoBehaviour
 {
-	private float f;
+	private float age;
 	
 	/// <summary>
 	/// check runs immediately and schedules itself again every second.
@@ -16,8 +16,8 @@ public class Dyna : MonoBehaviour
 	}
 
 	private bool active = true;
-	private Vector3 one = new Vector3 (0, 1, 0);
-	private Vector3 one2 = new Vector3 (0, 5, 0);
+	private Vector3 spin = new Vector3 (0, 1, 0);
+	private Vector3 fastSpin = new Vector3 (0, 5, 0);
 
 	/// <summary>
 	/// Spins slowly while collectable and fast after pickup, once per frame until destroyed.
@@ -26,9 +26,9 @@ public class Dyna : MonoBehaviour
 	{
 		while (true) {
 			if (active) {
-				transform.Rotate (one);
+				transform.Rotate (spin);
 			} else {
-				transform.Rotate (one2);
+				transform.Rotate (fastSpin);
 			}
 			yield return new WaitForEndOfFrame ();
 		}
@@ -42,8 +42,8 @@ public class Dyna : MonoBehaviour
 		// Only the master client counts lifetime and destroys the pickup after more than 50 check
 		// calls.
 		if (PhotonNetwork.isMasterClient) {
-			f++;
-			if (f > 50)
+			age++;
+			if (age > 50)
 				PhotonNetwork.Destroy (gameObject);
 		}
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Exitgame : MonoBehaviour
 {
-    private float f;
+    private float confirmTime;
     private bool really;
     public GameObject r;
 
@@ -18,9 +18,9 @@ public class Exitgame : MonoBehaviour
     /// </summary>
     void Update()
     {
-        if (f > 0f)
+        if (confirmTime > 0f)
         {
-            f -= Time.deltaTime;
+            confirmTime -= Time.deltaTime;
             if (r.activeSelf == false)
             {
                 r.SetActive(true);
@@ -42,7 +42,7 @@ public class Exitgame : MonoBehaviour
     /// </summary>
     public void ExitGame()
     {
-        f = 2.2f;
+        confirmTime = 2.2f;
 		if (really)
         	Application.Quit();
     }

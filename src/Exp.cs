@@ -8,7 +8,7 @@ public class Exp : MonoBehaviour
 {
 	TextMesh tm;
 	Transform pool;
-	float f;
+	float timeLeft;
 	private Vector3 up = new Vector3(0f, 2f, 0f);
 
 	/// <summary>
@@ -22,15 +22,15 @@ public class Exp : MonoBehaviour
 		this.pool = pool;
 		tm.text = "+" + score;
 		transform.position = position + up;
-		f = 1f;
+		timeLeft = 1f;
 		gameObject.SetActive(true);
 	}
 
 	void Update()
 	{
 		transform.position += up * Time.deltaTime;
-		f -= Time.deltaTime;
-		if (f <= 0f)
+		timeLeft -= Time.deltaTime;
+		if (timeLeft <= 0f)
 		{
 			gameObject.SetActive(false);
 			transform.parent = pool;

@@ -7,10 +7,10 @@ using System.Collections;
 /// </summary>
 public class ammo : MonoBehaviour
 {
-    float f;
+    float age;
     bool active = true;
-    private Vector3 one = new Vector3(0, 2, 0);
-    private Vector3 one2 = new Vector3(0, 20, 0);
+    private Vector3 spin = new Vector3(0, 2, 0);
+    private Vector3 fastSpin = new Vector3(0, 20, 0);
     public int ammotype = 9;
 
     // Use this for initialization
@@ -27,13 +27,13 @@ public class ammo : MonoBehaviour
         {
             if (active)
             {
-                transform.Rotate(one);
+                transform.Rotate(spin);
             }
             else
             {
                 // After pickup the object spins ten times faster (20 vs 2 degrees per frame) until
                 // it is destroyed.
-                transform.Rotate(one2);
+                transform.Rotate(fastSpin);
             }
             yield return new WaitForEndOfFrame();
         }
@@ -50,8 +50,8 @@ public class ammo : MonoBehaviour
         {
             // Counts check calls on the master client only; the pickup is removed once the count
             // passes 60.
-            f++;
-            if (f > 60f)
+            age++;
+            if (age > 60f)
             {
                 PhotonNetwork.Destroy(gameObject);
             }

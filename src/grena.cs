@@ -8,10 +8,10 @@ using System.Collections;
 /// </summary>
 public class grena : MonoBehaviour
 {
-    float f;
+    float age;
     bool active = true;
-    private Vector3 one = new Vector3(0, 1, 0);
-    private Vector3 one2 = new Vector3(0, 5, 0);
+    private Vector3 spin = new Vector3(0, 1, 0);
+    private Vector3 fastSpin = new Vector3(0, 5, 0);
 
     // Use this for initialization
     void Start()
@@ -27,11 +27,11 @@ public class grena : MonoBehaviour
         {
             if (active)
             {
-                transform.Rotate(one);
+                transform.Rotate(spin);
             }
             else
             {
-                transform.Rotate(one2);
+                transform.Rotate(fastSpin);
             }
             yield return new WaitForEndOfFrame();
         }
@@ -46,9 +46,9 @@ public class grena : MonoBehaviour
 
         if (PhotonNetwork.isMasterClient)
         {
-            f++;
+            age++;
             // Master client removes the pickup once its check count passes 50.
-            if (f > 50f)
+            if (age > 50f)
             {
                 PhotonNetwork.Destroy(gameObject);
             }

@@ -4,11 +4,11 @@ using UnityEngine;
 
 public class speed : MonoBehaviour
 {
-	private float f;
+	private float age;
 	private bool active = true;
 
-	private Vector3 one = new Vector3(0f,1f,0f);
-	private Vector3 one2 = new Vector3(0f,10f,0f);
+	private Vector3 spin = new Vector3(0f,1f,0f);
+	private Vector3 fastSpin = new Vector3(0f,10f,0f);
 
 	void Start ()
 	{
@@ -23,11 +23,11 @@ public class speed : MonoBehaviour
 		{
 			if (active == true)
 			{
-				transform.Rotate (one);
+				transform.Rotate (spin);
 			}
 			else
 			{
-				transform.Rotate (one2);
+				transform.Rotate (fastSpin);
 			}
 
 			yield return new WaitForEndOfFrame();
@@ -43,9 +43,9 @@ public class speed : MonoBehaviour
 
 		if (PhotonNetwork.isMasterClient)
 		{
-			f += 1f;
+			age += 1f;
 
-			if (f > 50f)
+			if (age > 50f)
 			{
 				PhotonNetwork.Destroy (gameObject);
 			}
