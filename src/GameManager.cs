@@ -81,8 +81,8 @@ public class GameManager : MonoBehaviour
         GM = this;
         QualitySettings.vSyncCount = 0;
         FCamera= Camera.main.GetComponent<Follow_Camera>();
-        // -1 keeps the screen from dimming while the match is running.
-        Screen.sleepTimeout = -1;
+        // Keeps the screen from dimming while the match is running.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Application.targetFrameRate = 45;
 
         scorelist = GameObject.Find("Scorelist").transform;
@@ -235,7 +235,7 @@ public class GameManager : MonoBehaviour
     {
         Level = 1;
         Levelb = 1000 + 266;
-        NeedExp = 50;
+        NeedExp = ExpPerLevel;
         hp = 1000 + 178;
         Exp = 0;
         Expb = 1000 + 268;
@@ -245,7 +245,7 @@ public class GameManager : MonoBehaviour
         Exp_Gauge.value = 0;
         HP_Gauge.value = 1;
         HPText.text = "HP 10 / 10";
-        WS.OnClicked(1);
+        WS.OnClicked(Weapon_Handgun);
         killcount = 0;
         killtime = 0;
         FCamera.vogan2 = 0;
@@ -348,7 +348,7 @@ public class GameManager : MonoBehaviour
                     }
                     else
                     {
-                        datin[0] = ainame[Random.Range(0, 67)];
+                        datin[0] = ainame[Random.Range(0, ainame.Length)];
                     }
                     // Integer Random.Range excludes the upper bound, so this is 1, 2 or 3.
                     datin[1] = Random.Range(1, 4);

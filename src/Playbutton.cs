@@ -72,13 +72,13 @@ public class Playbutton : MonoBehaviour {
 
         PhotonNetwork.player.name = ranName;
         // Spawn data: player id, name, saved "Base" (default 36), saved "Item" (default 20), and
-        // 1.
+        // the handgun.
         object[] dat = new object[5];
         dat[0] = PhotonNetwork.player.ID;
         dat[1] = ranName;
         dat[2] = PlayerPrefs.GetInt("Base",36);
         dat[3] = PlayerPrefs.GetInt("Item", 20);
-        dat[4] = 1;
+        dat[4] = GameManager.Weapon_Handgun;
         // Integer Random.Range excludes 4, so one of the four spawn areas is chosen.
         int r = UnityEngine.Random.Range(0,4);
         if (r==0)
@@ -132,7 +132,7 @@ public class Playbutton : MonoBehaviour {
         dat[1] = ranName;
         dat[2] = PlayerPrefs.GetInt("Base", 36);
         dat[3] = PlayerPrefs.GetInt("Item", 20);
-        dat[4] = 1;
+        dat[4] = GameManager.Weapon_Handgun;
         int r = UnityEngine.Random.Range(0, 4);
         if (r == 0)
         {

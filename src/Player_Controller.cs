@@ -172,7 +172,7 @@ public class Player_Controller : MonoBehaviour {
 
          
 
-            WeaponSend(1);
+            WeaponSend(GameManager.Weapon_Handgun);
 
             Camera.main.GetComponent<Follow_Camera>().Target = transform;
 
@@ -632,7 +632,7 @@ public class Player_Controller : MonoBehaviour {
             }
             else
             {
-                LastWeapon = 1;
+                LastWeapon = GameManager.Weapon_Handgun;
             }
         }
         else

@@ -267,4 +267,9 @@ namespace UnityEngine
         public static int height = 480;
         public static int sleepTimeout;
     }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
 }
