@@ -107,7 +107,7 @@ public class GameManager : MonoBehaviour
         
         // The loaded event sets the same ad flag as an opened ad, so ServerManager sees an ad as
         // active from load until close.
-        GoogleMobileAd.OnInterstitialLoaded += GoogleMobileAd_OnInterstitialOpened;
+        GoogleMobileAd.OnInterstitialLoaded += GoogleMobileAd_OnInterstitialLoaded;
         GoogleMobileAd.OnInterstitialClosed += GoogleMobileAd_OnInterstitialClosed;
 
         GoogleAnalytics.StartTracking();
@@ -195,7 +195,7 @@ public class GameManager : MonoBehaviour
 
     }
 
-    void GoogleMobileAd_OnInterstitialOpened() {
+    void GoogleMobileAd_OnInterstitialLoaded() {
         ServerManager.SM.ad = true;
     }
 
